@@ -131,6 +131,7 @@ public class Example
 		int frames = 1;
 		if (words.Length == 0)
 		{
+			// An empty line only runs a frame.
 		}
 		else if (words[0] == "tap")
 		{
