@@ -175,7 +175,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach (MonoBehaviour b in GetComponents<MonoBehaviour>())
 			{
-				received |= Engine.Call(b, methodName, value);
+				received |= Engine.Runs(b) && Engine.Call(b, methodName, value);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 			{
@@ -232,15 +232,8 @@ namespace UnityEngine
 				answer();
 			}
 			List<KeyValuePair<MonoBehaviour, IEnumerator>> waiting = new List<KeyValuePair<MonoBehaviour, IEnumerator>>(coroutines);
-			foreach (MonoBehaviour b in Running(false))
-			{
-				b.started = true;
-				Call(b, "Start", null);
-			}
-			foreach (MonoBehaviour b in Running(true))
-			{
-				Call(b, "Update", null);
-			}
+			Phase("Start", false);
+			Phase("Update", true);
 			foreach (KeyValuePair<MonoBehaviour, IEnumerator> c in waiting)
 			{
 				if (!Runs(c.Key) || !c.Value.MoveNext())
@@ -248,10 +241,7 @@ namespace UnityEngine
 					coroutines.Remove(c);
 				}
 			}
-			foreach (MonoBehaviour b in Running(true))
-			{
-				Call(b, "OnGUI", null);
-			}
+			Phase("OnGUI", true);
 		}
 
 		// Destroys every object and clears the engine's state, for an empty scene.
@@ -270,31 +260,31 @@ namespace UnityEngine
 			Advertisements.UnityAdsHelper.playing = null;
 		}
 
-		private static bool Runs(MonoBehaviour b)
+		internal static bool Runs(MonoBehaviour b)
 		{
 			return b.enabled && b.gameObject.activeSelf && !b.destroyed;
 		}
 
-		private static List<MonoBehaviour> Running(bool started)
+		// Calls the method on each behaviour that runs, started or not yet; Start marks them started.
+		private static void Phase(string method, bool started)
 		{
-			List<MonoBehaviour> running = new List<MonoBehaviour>();
 			foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
 			{
-				if (b.enabled && b.started == started)
+				if (b.started == started && Runs(b))
 				{
-					running.Add(b);
+					b.started = true;
+					Call(b, method, null);
 				}
 			}
-			return running;
 		}
 
 		// Calls a method of any access by name, with the value where it takes one.
 		internal static bool Call(object target, string method, object value)
 		{
 			MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (m == null || (target is MonoBehaviour && !Runs((MonoBehaviour)target) && method != "OnDestroy"))
+			if (m == null)
 			{
-				return m != null;
+				return false;
 			}
 			object[] args = null;
 			if (m.GetParameters().Length > 0)
@@ -390,13 +380,13 @@ namespace UnityEngine
 				foreach (string line in File.ReadAllLines(file))
 				{
 					string[] pair = line.Split(new char[] { ':' }, 2);
+					FieldInfo field = asset == null ? null : asset.GetType().GetField(pair[0]);
 					if (pair[0] == "m_Script")
 					{
 						asset = (Object)Activator.CreateInstance(FindType(pair[1].Trim()));
 					}
-					else if (asset != null && asset.GetType().GetField(pair[0]) != null)
+					else if (field != null)
 					{
-						FieldInfo field = asset.GetType().GetField(pair[0]);
 						field.SetValue(asset, Convert.ChangeType(pair[1].Trim(), field.FieldType, CultureInfo.InvariantCulture));
 					}
 				}
