@@ -121,6 +121,8 @@ public class Controller : MonoBehaviour
 		else 
 		{
             onClip.Play();
+            // Motion while off is no swing.
+            prev = Input.acceleration;
 
             // The hum starts 0.6 s after the ignition sound.
             mainClip.PlayDelayed(0.6f);
