@@ -117,7 +117,7 @@ public class AdsController : MonoBehaviour
 
 		topBanner.AdLoaded += TopBannerLoaded;
 		topBanner.AdOpened += TopBannerOpened;
-		topBanner.AdFailedToLoad += TopBanneFailedToLoad;
+		topBanner.AdFailedToLoad += TopBannerFailedToLoad;
 		topBanner.AdClosed += TopBannerClosed;
 	}
 
@@ -132,7 +132,7 @@ public class AdsController : MonoBehaviour
 		
 	}
 
-	public void TopBanneFailedToLoad(object sender, AdFailedToLoadEventArgs args) 
+	public void TopBannerFailedToLoad(object sender, AdFailedToLoadEventArgs args) 
 	{
         // A failed load rebuilds the banner at once, with no delay and no retry limit.
         ShowTopBanner();
