@@ -99,7 +99,6 @@ public class AdsController : MonoBehaviour
             Log("Destroying top banner");
 			topBanner.Destroy();
 		}
-		string bannerUnitId = topBannerUnitIdAndroid;
         AdPosition pos;
         // The position is fixed when the view is created, so a change to atTop takes effect on the
         // next ShowTopBanner.
@@ -111,7 +110,7 @@ public class AdsController : MonoBehaviour
         {
             pos = AdPosition.Bottom;
         }
-		topBanner = new BannerView(bannerUnitId, AdSize.Banner, pos);
+		topBanner = new BannerView(topBannerUnitIdAndroid, AdSize.Banner, pos);
 		AdRequest request = new AdRequest.Builder().Build();
 		topBanner.LoadAd(request);
 
@@ -147,8 +146,7 @@ public class AdsController : MonoBehaviour
 	
 	public void InitLargeBanner()
 	{
-		string bannerUnitId = largeBannerUnitIdAndroid;
-		largeBanner = new InterstitialAd(bannerUnitId);
+		largeBanner = new InterstitialAd(largeBannerUnitIdAndroid);
 		largeBanner.AdLoaded += LargeBannerLoaded;
 		largeBanner.AdOpened += LargeBannerOpened;
 		largeBanner.AdFailedToLoad += LargeBannerFailedToLoad;
@@ -297,8 +295,7 @@ public class AdsController : MonoBehaviour
 	
 	public void InitMixedBanner()
 	{
-		string bannerUnitId = mixedBannerUnitIdAndroid;
-		mixedBanner = new InterstitialAd(bannerUnitId);
+		mixedBanner = new InterstitialAd(mixedBannerUnitIdAndroid);
 		mixedBanner.AdLoaded += MixedBannerLoaded;
 		mixedBanner.AdOpened += MixedBannerOpened;
 		mixedBanner.AdFailedToLoad += MixedBannerFailedToLoad;
